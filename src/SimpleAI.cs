@@ -15,7 +15,7 @@ public class SimpleAI : MonoBehaviour{
 	public bool enablePatrol=true;
 	public float patrolRange=10;
 	public float activeDistance=10;
-	public Dynamic_PathFinding pathFinder;
+	public Player_PathFinding pathFinder;
 	public GameObject target;
 	private float startSpeed;
 	private float rangedAttackDistance;
