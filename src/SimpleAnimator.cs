@@ -75,7 +75,7 @@ public class SimpleAnimator : MonoBehaviour
     {
         if (this.currentMovement != chMovement)
         {
-            this.cycle = this.movements[this.currentMovement].cycles;
+            this.cycle = this.movements[chMovement].cycles;
         }
 
         this.currentMovement = chMovement;

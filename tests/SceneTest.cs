@@ -26,5 +26,13 @@ public abstract class SceneTest
         return go.AddComponent<T>();
     }
 
+    protected static BoxCollider Box(GameObject go, bool isTrigger = false, float size = 1)
+    {
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = isTrigger;
+        box.size = Vector3.one * size;
+        return box;
+    }
+
     protected static bool Drawn(string text) => GUI.drawn.Exists(d => d.text == text);
 }
