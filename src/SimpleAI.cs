@@ -80,6 +80,8 @@ public virtual void  Update (){
 					Patrol();	
 				}			
 			}
+		}else{
+			Die();
 		}
 	}
 public virtual void  Patrol (){
