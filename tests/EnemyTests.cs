@@ -133,13 +133,13 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void PathFindingHeadsStraightOnAClearLine()
+    public void PathFindingHeadsStraightOnAClearLineAndStopsAtAttackDistance()
     {
         var walker = Walker(new Vector3(6, 0, 0));
-        Run(1);
+        Run(2);
         Assert.Equal(1, walker.transform.forward.x, 1);
         Assert.Equal(0, walker.transform.position.z, 1);
-        Assert.InRange(walker.transform.position.x, 3, 4.5f);
+        Assert.InRange(walker.transform.position.x, 3.9f, 4.2f);
     }
 
     /// <summary>AI_Controller with AIParameters and skeleton_animation; its actions' types and priorities as a scene sets them.</summary>
