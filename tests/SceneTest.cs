@@ -64,7 +64,7 @@ public abstract class SceneTest
 
     /// <summary>
     /// The hero as a scene wires it: PlayerController, PlayerDirector, warrior_animation on a clip of 700 frames,
-    /// PlayerParameters with two weapons, two shields, the pickup display and the equipment pool; a cursor with a
+    /// PlayerParameters with two weapons, three shields, the pickup display and the equipment pool; a cursor with a
     /// trigger box; a camera 20 units above the ground looking down. The hero's parts ignore ray casts.
     /// </summary>
     protected static PlayerController Hero(bool inputManager = true)
@@ -81,7 +81,7 @@ public abstract class SceneTest
         controller.actions = new[]
         {
             new Action { actionType = ActionTypes.Idle, actionDuration = 1 },
-            new Action { actionType = ActionTypes.Move, actionPriority = 1, actionDuration = 0.2f, customParameter = 5, loopAnimation = true },
+            new Action { actionType = ActionTypes.Move, actionPriority = 1, customParameter = 5 },
             new Action { actionType = ActionTypes.Attack, actionPriority = 3, actionDuration = 1, triggeredObjectTag = "enemy" },
             new Action { actionType = ActionTypes.Talk, actionPriority = 2, actionDuration = 1, triggeredObjectTag = "npc" },
             new Action { actionType = ActionTypes.PickUp, actionPriority = 2, actionDuration = 1, triggeredObjectTag = "pickup" },
@@ -106,10 +106,10 @@ public abstract class SceneTest
         parameters.weaponLinkPoint = Child(hero, "hand", new Vector3(0, 0, 1)).transform;
         parameters.shieldLinkPoint = Child(hero, "arm").transform;
         parameters.weapons = new[] { HeroWeapon("Sword", hero, 2), HeroWeapon("Axe", hero, 3) };
-        parameters.shields = new[] { new GameObject("Buckler"), new GameObject("Tower shield") };
+        parameters.shields = new[] { new GameObject("Buckler"), new GameObject("Round shield"), new GameObject("Tower shield") };
         parameters.pickupDemonstration = Make<DemonstratePickup>("pickup display");
         parameters.pickupDemonstration.customCamera = new GameObject("pickup camera");
-        parameters.pickupDemonstration.pickups = new[] { "Sword", "Axe", "Potion", "Buckler", "Tower shield" }.Select(name => new GameObject(name)).ToArray();
+        parameters.pickupDemonstration.pickups = new[] { "Sword", "Axe", "Potion", "Buckler", "Round shield", "Tower shield" }.Select(name => new GameObject(name)).ToArray();
         parameters.equipmentPool = Make<PoolManager>("equipment");
         Child(parameters.equipmentPool.gameObject, "Axe").SetActive(false);
         return controller;
