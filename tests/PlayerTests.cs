@@ -102,12 +102,13 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void DirectorLetsAHigherPriorityInterruptAndALowerOneWaitAndKeepsTheRunningSound()
+    public void DirectorLetsAHigherPriorityInterruptAndALowerOneWaitForTheTimerOrTheClipsEnd()
     {
         var hero = Hero(false);
         var audio = hero.gameObject.AddComponent<AudioSource>();
         hero.actions[3].sound = new AudioClip { name = "greeting", length = 2 };
         hero.actions[6].sound = new AudioClip { name = "ouch", length = 1 };
+        hero.actions[6].actionDuration = 5;
         Run(0.1f);
         hero.RequestActionByID(ActionTypes.Talk);
         hero.RequestActionByID(ActionTypes.Idle);
@@ -121,7 +122,7 @@ public class PlayerTests : SceneTest
         hero.RequestActionByID(ActionTypes.Idle);
         Run(0.1f);
         Assert.True(Plays(hero, "hit"));
-        Run(0.5f);
+        Run(1.1f);
         hero.RequestActionByID(ActionTypes.Idle);
         Run(0.1f);
         Assert.True(Plays(hero, "idle"));
@@ -261,6 +262,8 @@ public class PlayerTests : SceneTest
         var hero = Hero();
         var parameters = hero.GetComponent<PlayerParameters>();
         parameters.dust = Child(hero.gameObject, "dust").AddComponent<ParticleSystem>();
+        Run(0.1f);
+        Assert.False(parameters.dust.enableEmission);
         PointAt(5, 0);
         Input.Press(KeyCode.Mouse1);
         Run(0.2f);
