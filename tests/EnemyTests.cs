@@ -1,61 +1,31 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class EnemyTests : SceneTest
 {
-    /// <summary>A SimpleAI enemy as a scene wires it: its path finder left disabled, an animated body and a death effect pool.</summary>
-    static SimpleAI Enemy(GameObject target, Vector3 at, bool ranged = false)
-    {
-        var ai = Make<SimpleAI>("enemy", at);
-        ai.tag = "enemy";
-        Box(ai.gameObject);
-        ai.gameObject.AddComponent<Rigidbody>();
-        ai.pathFinder = ai.gameObject.AddComponent<Player_PathFinding>();
-        ai.pathFinder.enabled = false;
-        ai.enableRangedAttack = ranged;
-        ai.damage = 5;
-        ai.target = target;
-        ai.animatedObject = Child(ai.gameObject, "body");
-        ai.weaponTrail = Child(ai.gameObject, "trail");
-        ai.bloodParticles = Child(ai.gameObject, "blood");
-        ai.bloodParticles.SetActive(false);
-        var animation = ai.animatedObject.AddComponent<Animation>();
-        animation.clip = new AnimationClip { name = "body", length = 10 };
-        string[] names = { "attack", "run", "hit", "die" };
-        Action_FX[] effects = { ai.AttackFX, ai.MoveFX, ai.HitFX, ai.DieFX };
-        for (int i = 0; i < names.Length; i++)
-        {
-            animation.AddClip(animation.clip, names[i], 0, 30);
-            effects[i].animationClip = animation.GetClip(names[i]);
-        }
-        ai.FX_Pool = Make<PoolManager>("effects");
-        ai.tagDeathFX = "death";
-        Child(ai.FX_Pool.gameObject, "death").SetActive(false);
-        return ai;
-    }
-
     [Fact]
     public void SimpleAIChasesTheTargetAndStrikesItEveryAttackRate()
     {
         var hero = Hero();
-        var enemy = Enemy(hero.gameObject, new Vector3(0, 0, 8));
+        var enemy = Guard(hero.gameObject, new Vector3(0, 0, 8));
         enemy.life = 100;
-        Run(1);
+        Run(2.5f);
         Assert.InRange(Vector3.Distance(enemy.transform.position, hero.transform.position), 1, 2);
         Assert.True(enemy.animatedObject.GetComponent<Animation>().IsPlaying("attack"));
-        Assert.Equal(45, LifeOf(hero));
+        Assert.Equal(48, LifeOf(hero));
         Run(1);
-        Assert.Equal(45, LifeOf(hero));
+        Assert.Equal(48, LifeOf(hero));
         Run(1);
-        Assert.Equal(40, LifeOf(hero));
+        Assert.Equal(46, LifeOf(hero));
     }
 
     [Fact]
     public void SimpleAISleepsAndPatrolsHomeBeyondTwiceActiveDistanceAndWakesWithin()
     {
         var hero = Hero();
-        var enemy = Enemy(hero.gameObject, new Vector3(0, 0, 30));
+        var enemy = Guard(hero.gameObject, new Vector3(0, 0, 30));
         enemy.patrolRange = 1;
         Run(1);
         Assert.False(enemy.animatedObject.activeSelf);
@@ -71,13 +41,14 @@ public class EnemyTests : SceneTest
     public void RangedSimpleAIAttacksFromHalfItsActiveDistance()
     {
         var hero = Hero();
-        var enemy = Enemy(hero.gameObject, new Vector3(0, 0, 4.5f), true);
+        var enemy = Guard(hero.gameObject, new Vector3(0, 0, 4.5f));
+        enemy.enableRangedAttack = true;
         Run(0.5f);
         Assert.Equal(4.5f, enemy.transform.position.z, 2);
         Assert.True(enemy.weaponTrail.activeSelf);
         enemy.transform.position = new Vector3(0, 0, 6);
         Run(1 / 30f);
-        Assert.InRange(enemy.transform.position.z, 5, 5.9f);
+        Assert.InRange(enemy.transform.position.z, 5, 5.95f);
         Assert.False(enemy.weaponTrail.activeSelf);
     }
 
@@ -85,7 +56,7 @@ public class EnemyTests : SceneTest
     public void KilledSimpleAICountsDownThenReturnsWithFullLifeAndLeavesItsDeathEffect()
     {
         var hero = Hero();
-        var enemy = Enemy(hero.gameObject, new Vector3(0, 0, 15));
+        var enemy = Guard(hero.gameObject, new Vector3(0, 0, 15));
         enemy.enablePatrol = false;
         Run(0.1f);
         Strike(Blade(20), enemy.gameObject);
@@ -142,36 +113,11 @@ public class EnemyTests : SceneTest
         Assert.InRange(walker.transform.position.x, 3.9f, 4.2f);
     }
 
-    /// <summary>AI_Controller with AIParameters and skeleton_animation; its actions' types and priorities as a scene sets them.</summary>
-    static AI_Controller Skeleton(GameObject target)
-    {
-        var ai = Make<AI_Controller>("skeleton", new Vector3(0, 0, 5));
-        ai.tag = "enemy";
-        Box(ai.gameObject);
-        ai.life = 10;
-        ai.target = target;
-        ai.attackDistance = 2;
-        ai.animatedObject = ai.gameObject;
-        ai.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "skeleton", length = 1276 / 30f };
-        AI_ActionTypes[] types = { AI_ActionTypes.Idle, AI_ActionTypes.Idle, AI_ActionTypes.Attack, AI_ActionTypes.Idle, AI_ActionTypes.Idle,
-            AI_ActionTypes.Idle, AI_ActionTypes.Idle, AI_ActionTypes.Die, AI_ActionTypes.Idle, AI_ActionTypes.Hit };
-        ai.actions = types.Select(type => new AI_Action { actionType = type, actionPriority = (int)type, actionDuration = 1 }).ToArray();
-        ai.gameObject.AddComponent<skeleton_animation>().ai = ai;
-        var parameters = ai.gameObject.AddComponent<AIParameters>();
-        parameters.bloodParticles = Child(ai.gameObject, "blood");
-        parameters.bloodParticles.SetActive(false);
-        parameters.weaponTrail = Child(ai.gameObject, "trail");
-        parameters.FX_Pool = Make<PoolManager>("effects");
-        parameters.tagDeathFX = "bones";
-        Child(parameters.FX_Pool.gameObject, "bones").SetActive(false);
-        return ai;
-    }
-
     [Fact]
     public void SkeletonGetsItsClipsAndAttacksATargetWithinReach()
     {
         var target = new GameObject("hero");
-        var skeleton = Skeleton(target);
+        var skeleton = Skeleton(target, new Vector3(0, 0, 5));
         Run(0.1f);
         Assert.Equal(new[] { "idle", "run", "attack", "run", "dance", "idle", "run", "die", "run", "hit" }, skeleton.actions.Select(a => a.animationClip.name));
         Assert.True(skeleton.GetComponent<Animation>().IsPlaying("idle"));
@@ -185,7 +131,7 @@ public class EnemyTests : SceneTest
     [Fact]
     public void SkeletonBleedsWhileAliveThenDiesAndLeavesItsDeathEffect()
     {
-        var skeleton = Skeleton(new GameObject("hero"));
+        var skeleton = Skeleton(new GameObject("hero"), new Vector3(0, 0, 5));
         GameObject blood = skeleton.GetComponent<AIParameters>().bloodParticles;
         GameObject bones = skeleton.GetComponent<AIParameters>().FX_Pool.transform.Cast<Transform>().Single().gameObject;
         Run(0.1f);
@@ -193,7 +139,7 @@ public class EnemyTests : SceneTest
         Assert.True(blood.activeSelf);
         Assert.True(skeleton.GetComponent<Animation>().IsPlaying("hit"));
         blood.SetActive(false);
-        Strike(Blade(6), skeleton.gameObject);
+        Strike(Blade(16), skeleton.gameObject);
         Assert.False(blood.activeSelf);
         Run(1);
         Assert.True(skeleton.GetComponent<Animation>().IsPlaying("die"));
@@ -210,14 +156,14 @@ public class EnemyTests : SceneTest
     {
         var owner = new GameObject("hero") { tag = "Player" };
         Box(owner);
-        var skeleton = Skeleton(owner);
+        var skeleton = Skeleton(owner, new Vector3(0, 0, 5));
         var blade = Blade(3);
         blade.ignoreObject = owner;
         Run(0.1f);
         Strike(blade, skeleton.gameObject);
-        Assert.Equal(7, skeleton.life);
+        Assert.Equal(17, skeleton.life);
         skeleton.tag = "Player";
         Strike(blade, skeleton.gameObject);
-        Assert.Equal(7, skeleton.life);
+        Assert.Equal(17, skeleton.life);
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class PlayerTests : SceneTest
 {
@@ -10,6 +11,18 @@ public class PlayerTests : SceneTest
         go.transform.position = at;
         Box(go);
         return go;
+    }
+
+    /// <summary>Two more shields and an axe, their pickup displays and a potion's, and an axe free in the equipment pool.</summary>
+    static PlayerParameters Equipped(PlayerController hero)
+    {
+        var parameters = hero.GetComponent<PlayerParameters>();
+        parameters.weapons = new[] { parameters.weapons[0], Level.Blade("Axe", hero.gameObject, 3) };
+        parameters.shields = new[] { parameters.shields[0], new GameObject("Round shield"), new GameObject("Tower shield") };
+        parameters.pickupDemonstration.pickups = new[] { "Sword", "Axe", "Potion", "Buckler", "Round shield", "Tower shield" }.Select(name => new GameObject(name)).ToArray();
+        parameters.lifePickupDemoID = 2;
+        Child(parameters.equipmentPool.gameObject, "Axe", default, false);
+        return parameters;
     }
 
     static bool Plays(PlayerController hero, string clip) => hero.GetComponent<Animation>().IsPlaying(clip);
@@ -175,8 +188,7 @@ public class PlayerTests : SceneTest
     public void CursorKeepsTheTaggedObjectItOverlapsAndHighlightMarksIt()
     {
         var hero = Hero(false);
-        var highlight = hero.gameCursor.gameObject.AddComponent<Highlight>();
-        highlight.highlightObject = new GameObject("marker");
+        var highlight = hero.gameCursor.GetComponent<Highlight>();
         var npc = Tagged("npc", new Vector3(5, 0, 0));
         Tagged("Untagged", new Vector3(-5, 0, 0));
         foreach (var x in new[] { -5f, 0f })
@@ -201,7 +213,7 @@ public class PlayerTests : SceneTest
     public void ParametersDrawTheBarsAndTakeDamageLessHalfTheShieldIndex()
     {
         var hero = Hero();
-        var parameters = hero.GetComponent<PlayerParameters>();
+        var parameters = Equipped(hero);
         Run(0.1f);
         parameters.IncEXP(7);
         Run(0.1f);
@@ -235,7 +247,7 @@ public class PlayerTests : SceneTest
     public void HealShowsItsPickupAndAnEquipmentChangeShowsTheNewOneAndDropsTheOld()
     {
         var hero = Hero();
-        var parameters = hero.GetComponent<PlayerParameters>();
+        var parameters = Equipped(hero);
         Run(0.1f);
         Strike(Blade(10), hero.gameObject);
         parameters.Heal(5);

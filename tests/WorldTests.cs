@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Level;
 
 public class WorldTests : SceneTest
 {
