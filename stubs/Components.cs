@@ -2,6 +2,7 @@
 // against box colliders. Clips and sounds play for their length; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -140,7 +141,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit { distance = float.MaxValue };
             Vector3 way = direction.normalized;
-            foreach (Collider collider in Engine.Colliders())
+            foreach (Collider collider in Engine.Colliders().Where(c => c.gameObject.layer != 2))
             {
                 Bounds box = collider.bounds;
                 float near = 0, far = maxDistance;
@@ -158,7 +159,7 @@ namespace UnityEngine
                     near = MathF.Max(near, MathF.Min(enter, exit));
                     far = MathF.Min(far, MathF.Max(enter, exit));
                 }
-                if (collider.gameObject.layer != 2 && !inside && near <= far && near < hitInfo.distance)
+                if (!inside && near <= far && near < hitInfo.distance)
                     hitInfo = new RaycastHit { collider = collider, point = origin + way * near, distance = near };
             }
             return hitInfo.collider;

@@ -66,13 +66,13 @@ namespace UnityEngine
                 if (b.started && Running(b)) Call(b, message, null);
         }
 
-        internal static IEnumerable<Collider> Colliders() =>
+        internal static Collider[] Colliders() =>
             scene.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToArray();
 
         /// <summary>Enter on the first overlapping frame of a pair with a trigger, Stay after, Exit when it ends.</summary>
         static void Triggers()
         {
-            Collider[] colliders = Colliders().ToArray();
+            Collider[] colliders = Colliders();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
