@@ -5,13 +5,7 @@ using static Level;
 
 public class PlayerTests : SceneTest
 {
-    static GameObject Tagged(string tag, Vector3 at)
-    {
-        var go = new GameObject(tag) { tag = tag };
-        go.transform.position = at;
-        Box(go);
-        return go;
-    }
+    static GameObject Tagged(string tag, Vector3 at) => Make<BoxCollider>(tag, at, tag).gameObject;
 
     /// <summary>Two more shields and an axe, their pickup displays and a potion's, and an axe free in the equipment pool.</summary>
     static PlayerParameters Equipped(PlayerController hero)
