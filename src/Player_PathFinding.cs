@@ -75,7 +75,8 @@ public class Player_PathFinding : MonoBehaviour
     public virtual void PathFinding(GameObject target)
     {
         // ПОИСК ПУТИ ------------------------------
-        if (Physics.Linecast(this.transform.position, target.transform.position)) // если есть препятствие
+        RaycastHit blocker;
+        if (Physics.Linecast(this.transform.position, target.transform.position, out blocker) && blocker.transform != target.transform) // если есть препятствие
         {
             this.noObstacles = false;
             RaycastHit hit;

@@ -112,9 +112,10 @@ public virtual void  Attack (){
 		speed=0;		
 		if (weaponTrail)
 			weaponTrail.gameObject.SetActive(true);
-		// A ranged attack fires only when no collider lies toward the target within
-		// rangedAttackDistance; otherwise the enemy keeps chasing.
-		if(!enableRangedAttack || (enableRangedAttack && !Physics.Raycast(transform.position,target.transform.position-transform.position,rangedAttackDistance))){
+		// A ranged attack fires only when no collider but the target's own lies toward the target
+		// within rangedAttackDistance; otherwise the enemy keeps chasing.
+		RaycastHit hit;
+		if(!enableRangedAttack || (enableRangedAttack && (!Physics.Raycast(transform.position,target.transform.position-transform.position,out hit,rangedAttackDistance) || hit.transform==target.transform))){
 			var lookAt=target.transform.position;
 			lookAt.y=transform.position.y;
 			transform.LookAt(lookAt);

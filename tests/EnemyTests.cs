@@ -50,6 +50,12 @@ public class EnemyTests : SceneTest
         Run(1 / 30f);
         Assert.InRange(enemy.transform.position.z, 5, 5.95f);
         Assert.False(enemy.weaponTrail.activeSelf);
+        // A target that ray casts hit is no obstacle to itself.
+        hero.gameObject.layer = 0;
+        enemy.transform.position = new Vector3(0, 0, 4.5f);
+        Run(0.5f);
+        Assert.Equal(4.5f, enemy.transform.position.z, 2);
+        Assert.True(enemy.weaponTrail.activeSelf);
     }
 
     [Fact]
@@ -107,6 +113,7 @@ public class EnemyTests : SceneTest
     public void PathFindingHeadsStraightOnAClearLineAndStopsAtAttackDistance()
     {
         var walker = Walker(new Vector3(6, 0, 0));
+        Box(walker.target);
         Run(2);
         Assert.Equal(1, walker.transform.forward.x, 1);
         Assert.Equal(0, walker.transform.position.z, 1);
