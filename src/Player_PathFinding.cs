@@ -152,7 +152,7 @@ public class Player_PathFinding : MonoBehaviour
     public virtual void Attack()
     {
         this.transform.LookAt(new Vector3(this.target.transform.position.x, this.transform.position.y, this.target.transform.position.z));
-        // Zero speed stops the forward move in Update until Move restores startSpeed.
+        // Zero speed until Move restores startSpeed.
         this.speed = 0;
     }
 
@@ -168,11 +168,6 @@ public class Player_PathFinding : MonoBehaviour
     {
         // inMove is true only on frames where Move ran.
         this.inMove = false;
-
-        if (this.speed > 0)
-        {
-            this.transform.Translate(Vector3.forward * this.speed * Time.deltaTime);
-        }
 
         // The target point uses this object's own height plus 0.5, so height differs only by that
         // fixed 0.5. Standing right above the target gives 0.5, which is inside attackDistance.

@@ -110,14 +110,18 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void PathFindingHeadsStraightOnAClearLineAndStopsAtAttackDistance()
+    public void PathFindingHeadsStraightAtItsSpeedOnAClearLineStopsAtAttackDistanceAndStandsBeyondActiveDistance()
     {
         var walker = Walker(new Vector3(6, 0, 0));
         Box(walker.target);
-        Run(2);
+        var unreached = Walker(new Vector3(0, 0, 20));
+        Run(1);
+        Assert.InRange(walker.transform.position.x, 1.8f, 2.2f);
+        Run(1.5f);
         Assert.Equal(1, walker.transform.forward.x, 1);
         Assert.Equal(0, walker.transform.position.z, 1);
         Assert.InRange(walker.transform.position.x, 3.9f, 4.2f);
+        Assert.Equal(Vector3.zero, unreached.transform.position);
     }
 
     [Fact]
