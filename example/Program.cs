@@ -32,11 +32,10 @@ static class Program
         {
             float time = frame / 30f;
             // The player: walks up the road holding the mouse ahead, then fights the guard while it stands: a step
-            // back, then a click on it, which turns the hero and swings the sword into it.
+            // back, then a walk into it, which sweeps the sword into it.
             bool fighting = time >= 5 && guard.gameObject.activeSelf, steppingBack = time % 1 >= 0.6f;
             PointAt(camera.transform, !fighting ? hero.transform.position + Vector3.forward * 5 : steppingBack ? hero.transform.position + Vector3.back * 3 : guard.transform.position);
-            Hold(KeyCode.Mouse1, !fighting ? time < 5 : steppingBack);
-            Hold(KeyCode.Mouse0, fighting && !steppingBack);
+            Hold(KeyCode.Mouse1, fighting || time < 5);
             Engine.Step(1 / 30f);
             if (frame % 30 == 0)
             {

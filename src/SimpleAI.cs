@@ -61,7 +61,6 @@ public virtual void  Update (){
 					animatedObject.SetActiveRecursively(true);	
 				}
 			}else{
-				Move();
 				if(animatedObject.activeSelf){
 					GetComponent<Rigidbody>().Sleep();	
 					animatedObject.SetActiveRecursively(false);			

@@ -27,10 +27,10 @@ public class EnemyTests : SceneTest
         var hero = Hero();
         var enemy = Guard(hero.gameObject, new Vector3(0, 0, 30));
         enemy.patrolRange = 1;
-        Run(1);
+        Run(3);
         Assert.False(enemy.animatedObject.activeSelf);
         Assert.True(enemy.GetComponent<Rigidbody>().IsSleeping());
-        Assert.InRange(enemy.transform.forward.z, 0.9f, 1);
+        Assert.InRange(Vector3.Distance(enemy.transform.position, new Vector3(0, 0, 30)), 0, 1.2f);
         hero.transform.position = new Vector3(0, 0, 12);
         Run(0.1f);
         Assert.True(enemy.animatedObject.activeSelf);
