@@ -53,9 +53,9 @@ public class CodeCard : MonoBehaviour
 
     public virtual void OnTriggerExit(Collider other)
     {
-        if (this.doorController)
+        if (this.doorController && other.gameObject == this.doorController.gameObject)
         {
-            // With lockDoorOnExit, the door is relocked when the card leaves.
+            // With lockDoorOnExit, the door is relocked when the card leaves it.
             if (this.lockDoorOnExit)
             {
                 this.doorController.LockByCode(this.cardCode);
