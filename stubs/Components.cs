@@ -135,8 +135,6 @@ namespace UnityEngine
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance);
 
-        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _);
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Raycast(start, end - start, out hitInfo, (end - start).magnitude);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
