@@ -22,8 +22,8 @@ public class SimpleAnimator : MonoBehaviour
 
     public virtual void Start()
     {
-        // currentMovement starts at 0, so this only sets movement 0's end time and leaves the
-        // repeat counter at 0.
+        // currentMovement starts at 0, so this loads movement 0's repeat counter and end time.
+        this.cycle = this.movements[this.currentMovement].cycles;
         this.ChangeMovement(this.currentMovement);
     }
 

@@ -151,10 +151,11 @@ public class WorldTests : SceneTest
             new Movement { direction = Vector3.forward, speed = 1, cycles = 2, cycleTime = 0.5f },
         };
         Run(2.8f);
-        Assert.Equal(1.5f, animator.transform.position.z, 1);
-        Assert.Equal(1, animator.transform.forward.x, 1);
-        Run(2.2f);
-        Assert.Equal(-1, animator.transform.forward.x, 1);
+        Assert.InRange(animator.transform.position.z, 0.6f, 0.8f);
+        Assert.Equal(-1, animator.transform.forward.z, 1);
+        Run(3.2f);
+        Assert.InRange(animator.transform.position.z, 1.6f, 2);
+        Assert.Equal(1, animator.transform.forward.z, 1);
     }
 
     static SimpleMessage_Manager Messages()
