@@ -133,8 +133,6 @@ namespace UnityEngine
     /// (Ignore Raycast) and boxes that hold the origin are skipped.</summary>
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance);
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Raycast(start, end - start, out hitInfo, (end - start).magnitude);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
