@@ -77,9 +77,7 @@ public class PlayerParameters : MonoBehaviour
         // its name at the player, tagged "pickup" so it can be taken again.
         if (this.currentWeapon != 0)
         {
-            GameObject equipment = null;
-
-            equipment = this.equipmentPool.GetObjectByName(this.weapons[this.currentWeapon].gameObject.name);
+            GameObject equipment = this.equipmentPool.GetObjectByName(this.weapons[this.currentWeapon].gameObject.name);
 
             if (equipment)
             {
@@ -106,9 +104,7 @@ public class PlayerParameters : MonoBehaviour
 
         if (this.currentShield != 0)
         {
-            GameObject equipment = null;
-
-            equipment = this.equipmentPool.GetObjectByName(this.shields[this.currentShield].gameObject.name);
+            GameObject equipment = this.equipmentPool.GetObjectByName(this.shields[this.currentShield].gameObject.name);
 
             if (equipment)
             {
@@ -134,13 +130,11 @@ public class PlayerParameters : MonoBehaviour
         this.inputManager = this.playerController.inputManager;
         this.currentLife = this.life;
 
-        int i;
-
         if (this.weapons.Length > 0)
         {
             // Weapons and shields are parented to their link points and hidden. Weapon 0 and
             // shield 0 are then equipped, so both arrays need at least one entry.
-            for (i = 0; i < this.weapons.Length; i++)
+            for (int i = 0; i < this.weapons.Length; i++)
             {
                 this.weapons[i].transform.parent = this.weaponLinkPoint;
                 this.weapons[i].gameObject.SetActive(false);
@@ -149,7 +143,7 @@ public class PlayerParameters : MonoBehaviour
 
         if (this.shields.Length > 0)
         {
-            for (i = 0; i < this.shields.Length; i++)
+            for (int i = 0; i < this.shields.Length; i++)
             {
                 this.shields[i].transform.parent = this.shieldLinkPoint;
                 this.shields[i].gameObject.SetActive(false);

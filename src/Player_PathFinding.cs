@@ -80,7 +80,6 @@ public class Player_PathFinding : MonoBehaviour
         {
             this.noObstacles = false;
             RaycastHit hit;
-            hit = new RaycastHit();
 
             // While avoiding an obstacle, the heading is not reset toward the target, so the turns
             // add up.
