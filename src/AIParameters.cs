@@ -53,11 +53,11 @@ public class AIParameters : MonoBehaviour
         {
             // The effect named by tagDeathFX is placed where this enemy was. If the pool returns
             // nothing, no effect appears.
-            GameObject gameObject = this.FX_Pool.GetObjectByName(this.tagDeathFX);
+            GameObject deathFX = this.FX_Pool.GetObjectByName(this.tagDeathFX);
 
-            if (gameObject)
+            if (deathFX)
             {
-                gameObject.transform.position = this.transform.position;
+                deathFX.transform.position = this.transform.position;
             }
         }
     }

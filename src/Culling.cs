@@ -59,7 +59,7 @@ public class Culling : MonoBehaviour
         }
     }
 
-    public virtual void Cull(bool hide)
+    public virtual void Cull(bool show)
     {
         // Only direct children are toggled. Cull(true) activates them.
         System.Collections.IEnumerator enumerator = this.transform.GetEnumerator();
@@ -67,7 +67,7 @@ public class Culling : MonoBehaviour
         while (enumerator.MoveNext())
         {
             Transform tr = (Transform)enumerator.Current;
-            tr.gameObject.SetActive(hide);
+            tr.gameObject.SetActive(show);
         }
     }
 }
