@@ -18,10 +18,6 @@ public class AIParameters : MonoBehaviour
 
     private AI_Controller aiController;
 
-    public AIParameters()
-    {
-    }
-
     public virtual void Start()
     {
         if (!this.aiController)

@@ -12,10 +12,6 @@ public class DemonstratePickup : MonoBehaviour
 
     private int lastPickupID;
 
-    public DemonstratePickup()
-    {
-    }
-
     public virtual void Start()
     {
         // Every pickup display and the camera start hidden. Index 0 must exist because

@@ -8,10 +8,6 @@ public class Highlight : MonoBehaviour
 
     public PlayerCursor gameCursor; // cursor reference
 
-    public Highlight()
-    {
-    }
-
     public virtual void Start()
     {
         // gameCursor is looked up on this object only when none was assigned.

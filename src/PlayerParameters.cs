@@ -47,10 +47,6 @@ public class PlayerParameters : MonoBehaviour
 
     private int attackActionIndex;
 
-    public PlayerParameters()
-    {
-    }
-
     public virtual void Heal(int amount)
     {
         this.currentLife += amount;

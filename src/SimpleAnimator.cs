@@ -16,10 +16,6 @@ public class SimpleAnimator : MonoBehaviour
 
     private int currentMovement;
 
-    public SimpleAnimator()
-    {
-    }
-
     public virtual void Start()
     {
         // currentMovement starts at 0, so this loads movement 0's repeat counter and end time.

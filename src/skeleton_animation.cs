@@ -6,10 +6,6 @@ public class skeleton_animation : MonoBehaviour
 {
     public AI_Controller ai;
 
-    public skeleton_animation()
-    {
-    }
-
     public virtual void Start()
     {
         // Splits the single imported clip into named clips by frame range, so the ranges must

@@ -6,10 +6,6 @@ public class warrior_animation : MonoBehaviour
 {
     public PlayerController player;
 
-    public warrior_animation()
-    {
-    }
-
     public virtual void Start()
     {
         // The frame ranges are not in ascending order, and each must match the imported clip. true
