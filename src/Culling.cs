@@ -62,7 +62,7 @@ public class Culling : MonoBehaviour
     public virtual void Cull(bool show)
     {
         // Only direct children are toggled. Cull(true) activates them.
-        System.Collections.IEnumerator enumerator = this.transform.GetEnumerator();
+        IEnumerator enumerator = this.transform.GetEnumerator();
 
         while (enumerator.MoveNext())
         {
